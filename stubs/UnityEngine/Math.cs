@@ -43,6 +43,11 @@ namespace UnityEngine
 		public static Vector3 down { get { return new Vector3( 0, -1, 0 ); } }
 		public static Vector3 right { get { return new Vector3( 1, 0, 0 ); } }
 		public static Vector3 forward { get { return new Vector3( 0, 0, 1 ); } }
+		public float this[ int i ]
+		{
+			get { return i == 0 ? x : i == 1 ? y : z; }
+			set { if( i == 0 ) x = value; else if( i == 1 ) y = value; else z = value; }
+		}
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)Math.Sqrt( sqrMagnitude ); } }
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
