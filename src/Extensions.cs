@@ -40,6 +40,9 @@ public static class TransformExtension{
 		p.z = z;
 		t.localPosition = p;
 	}
+	public static Type GetComponentSafe<Type>(this Transform t,string gameobject_name) where Type:Component{
+		return Util.GetComponentSafe<Type>(t,gameobject_name);
+	}
 }
 
 public static class ColorExtension{

@@ -247,6 +247,8 @@ namespace UnityEngine
 	{
 		public byte r, g, b, a;
 		public Color32( byte r, byte g, byte b, byte a ) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		static byte B( float v ) { return (byte)Mathf.Round( Mathf.Clamp01( v ) * 255 ); }
+		public static implicit operator Color32( Color c ) { return new Color32( B( c.r ), B( c.g ), B( c.b ), B( c.a ) ); }
 	}
 
 	public struct Rect

@@ -56,7 +56,7 @@ namespace UnityEngine
 		public int layer;
 
 		public GameObject() : this( "New Game Object" ) { }
-		public GameObject( string name, params Type[] components ) : this( name, null, typeof( Transform ) )
+		public GameObject( string name, params Type[] components ) : this( name, (Transform)null, typeof( Transform ) )
 		{
 			foreach( Type c in components ) AddComponent( c );
 		}
@@ -300,7 +300,6 @@ namespace UnityEngine
 			foreach( var pair in map )
 				if( pair.Key is Component c && !( c is Transform ) ) CopyFields( c, (Component)pair.Value, map );
 			CopyFields( source.transform, clone.transform, map );
-			if( parent ) clone.transform.SetParent( parent, false );
 			if( clone.isLive ) Engine.Activate( clone );
 			return clone;
 		}
