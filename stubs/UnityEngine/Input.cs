@@ -137,6 +137,8 @@ namespace UnityEngine.SceneManagement
 		}
 
 		public static Scene GetActiveScene() { return new Scene( sActive ); }
+		/// <summary>Stand-in member: the scene that DontDestroyOnLoad objects move to.</summary>
+		public static Scene dontDestroyOnLoadScene { get { return new Scene( dontDestroyScene ); } }
 		public static Scene[] GetLoadedScenes() { return loaded.Select( d => new Scene( d ) ).ToArray(); }
 
 		public static void LoadScene( string name, LoadSceneMode mode = LoadSceneMode.Single ) { LoadSceneAsync( name, mode ); }
