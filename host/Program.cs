@@ -71,6 +71,7 @@ public static class Program
 			sb.AppendFormat( CultureInfo.InvariantCulture, " image {0} fill {1:F2} {2}", image.sprite ? image.sprite.name : "none", image.fillAmount, image.color );
 		if( t.GetComponent<Cororin>() is Cororin c && c ) sb.Append( " state " + c.getCharaState() );
 		if( t.GetComponent<Rabbit>() is Rabbit r && r ) sb.Append( " state " + r.getCharaState() );
+		if( t.GetComponent<SequenceData>() is SequenceData d && d ) sb.Append( " score " + d.getScore() + " stamina " + d.getStamina() );
 		sb.Append( '\n' );
 		for( int i = 0; i < t.childCount; i++ ) Dump( sb, scene, t.GetChild( i ), path );
 	}

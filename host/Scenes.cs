@@ -192,7 +192,9 @@ public static class Scenes
 		var ground = Ground( Quaternion.Euler( 0, 135, 0 ), 3, 60 );
 		float z = 4;
 		if( stage == 2 ) {
-			var lever = Item( "ToyLever", ground, 3, "ToyLever", typeof( ToyLever ) );
+			// The lever is low, so it takes a rolling character: the rail's arm above takes one in flight.
+			var lever = Box( "ToyLever", ground, new Vector3( 0, 0, 3 ), new Vector3( 1.5f, 1, 1.5f ), new Vector3( 0, 0.5f, 0 ), "ToyLever", true );
+			lever.AddComponent<ToyLever>();
 			var arm = Make( "Lever", lever.transform, Vector3.zero, typeof( TweenRotation ) ).GetComponent<TweenRotation>();
 			arm.Duration = 0.4f;
 			arm.To = new Vector3( 0, 0, -60 );
@@ -227,7 +229,7 @@ public static class Scenes
 	{
 		var rail = Make( "ToyRail", ground, new Vector3( 0, 0, z ), typeof( ToyRail ) );
 		rail.GetComponent<ToyRail>().mIsBegin = begin;
-		var arm = Box( "RailArm", rail.transform, Vector3.zero, new Vector3( 1.5f, 2, 1 ), new Vector3( 0, 1, 0.5f ), "ToyRail", true );
+		var arm = Box( "RailArm", rail.transform, Vector3.zero, new Vector3( 1.5f, 8, 1 ), new Vector3( 0, 4, 0.5f ), "ToyRail", true );
 		var longPart = Box( "RailLong", arm.transform, new Vector3( 0, 0.75f, 1 ), new Vector3( 0.5f, 0.5f, 1 ), new Vector3( 0, 0, 0.5f ), "ToyRailArm", true );
 		longPart.transform.localScale = new Vector3( 1, 1, 10 );
 		return rail.GetComponent<ToyRail>();

@@ -90,10 +90,11 @@ namespace UnityEngine
 			sStartQueue.Add( mb );
 		}
 
-		/// <summary>An object became live: Awake what has not woken, OnEnable the rest.</summary>
+		/// <summary>An object became live: Awake what has not woken, OnEnable the rest; children before
+		/// their parent, so a parent's Start sees its children's set-up done.</summary>
 		internal static void Activate( GameObject go )
 		{
-			foreach( var t in go.transform.Hierarchy() ) {
+			foreach( var t in go.transform.Hierarchy().Reverse() ) {
 				if( !t.gameObject.isLive ) continue;
 				foreach( var mb in t.gameObject.GetComponents<MonoBehaviour>() ) {
 					if( !mb.awoken ) Awaken( mb );
