@@ -90,8 +90,9 @@ namespace UnityEngine
 			sStartQueue.Add( mb );
 		}
 
-		/// <summary>An object became live: Awake what has not woken, OnEnable the rest; children before
-		/// their parent, so a parent's Start sees its children's set-up done.</summary>
+		/// <summary>An object became live: Awake what has not woken, OnEnable the rest; the hierarchy is
+		/// walked in reverse (children before their parent, later siblings first), so a parent's Start
+		/// sees its children's set-up done.</summary>
 		internal static void Activate( GameObject go )
 		{
 			foreach( var t in go.transform.Hierarchy().Reverse() ) {

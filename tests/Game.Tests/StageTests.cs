@@ -1,6 +1,5 @@
 // The stage game played as the host plays it: one started session for the process, since the
 // game keeps its session data in statics.
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
