@@ -65,12 +65,12 @@ public static class Program
 		string path = parentPath + "/" + t.name;
 		Vector3 p = t.position;
 		sb.AppendFormat( CultureInfo.InvariantCulture, "[{0}] {1} ({2:F2}, {3:F2}, {4:F2})", scene, path, p.x, p.y, p.z );
-		if( t.localScale != Vector3.one ) sb.AppendFormat( CultureInfo.InvariantCulture, " scale {0:F2}", t.localScale.x );
+		if( t.localScale != Vector3.one ) sb.AppendFormat( CultureInfo.InvariantCulture, " scale ({0:F2}, {1:F2}, {2:F2})", t.localScale.x, t.localScale.y, t.localScale.z );
 		if( t.GetComponent<Text>() is Text text && text ) sb.AppendFormat( " text \"{0}\" {1}", text.text.Replace( "\n", "\\n" ), text.color );
 		if( t.GetComponent<Image>() is Image image && image && image.enabled )
 			sb.AppendFormat( CultureInfo.InvariantCulture, " image {0} fill {1:F2} {2}", image.sprite ? image.sprite.name : "none", image.fillAmount, image.color );
 		if( t.GetComponent<Cororin>() is Cororin c && c ) sb.Append( " state " + c.getCharaState() );
-		if( t.GetComponent<Rabbit>() is Rabbit r && r ) sb.Append( " state " + r.getCharaState() );
+		if( t.GetComponent<Rabbit>() is Rabbit r && r ) sb.Append( " state " + r.getCharaState() + " apples " + r.getAppleNum() + " score " + r.getAppleScore() + " life " + r.getLife() );
 		if( t.GetComponent<SequenceData>() is SequenceData d && d ) sb.Append( " score " + d.getScore() + " stamina " + d.getStamina() );
 		sb.Append( '\n' );
 		for( int i = 0; i < t.childCount; i++ ) Dump( sb, scene, t.GetChild( i ), path );
