@@ -18,9 +18,13 @@ static class Play
 		Run( "touch 320 800", "frames 2", aim, "frames 3", "release", "frames " + chargeFrames, "touch 320 800", "frames 2", "release" );
 	}
 
-	/// <summary>Loads "Master" afresh, which loads stage 1; other stages through the game's own loader.</summary>
+	/// <summary>
+	/// Loads "Master" afresh, which loads stage 1, with the score and stamina reset as Retry does;
+	/// other stages through the game's own loader.
+	/// </summary>
 	public static void Stage( int stage )
 	{
+		SequenceData.GetInstance().resetScore();
 		Program.Start( "Stage" );
 		Run( "frames 400" );
 		if( stage != 1 ) {
