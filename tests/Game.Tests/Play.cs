@@ -42,4 +42,15 @@ static class Play
 		return t.GetComponent<T>();
 	}
 	public static string Sprite( string path ) { return Find<Image>( path ).sprite.name; }
+
+	/// <summary>What the game writes to the console (its logs, the tweet stand-in's post) while the action runs.</summary>
+	public static string Output( System.Action action )
+	{
+		var log = new System.IO.StringWriter();
+		var stdout = System.Console.Out;
+		System.Console.SetOut( log );
+		try { action(); }
+		finally { System.Console.SetOut( stdout ); }
+		return log.ToString();
+	}
 }

@@ -1,6 +1,4 @@
 // The mouse game on Stage0000, played through the host's scene and mouse play-script input.
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -24,7 +22,7 @@ public class RabbitTests
 
 	static string Digits( string number )
 	{
-		var t = GameObject.Find( number.Split( '/' )[ 0 ] ).transform.Find( number.Split( '/' )[ 1 ] );
+		var t = Find<Transform>( number );
 		return string.Concat( Enumerable.Range( 0, 7 ).Reverse().Select( i => t.Find( "NumD" + i ) )
 			.Where( d => d.gameObject.activeSelf ).Select( d => d.GetComponent<UnityEngine.UI.Image>().sprite.name.Last() ) );
 	}
@@ -41,13 +39,9 @@ public class RabbitTests
 		Assert.Equal( "1900", Digits( "ScoreBoard/TotalScore" ) );
 		Assert.Equal( "300", Digits( "ScoreBoard/HamScore" ) );
 
-		var log = new StringWriter();
-		var stdout = Console.Out;
-		Console.SetOut( log );
-		try { Run( "mouse 320 268", "down 0", "frames 2", "up 0", "frames 40" ); }
-		finally { Console.SetOut( stdout ); }
-		Assert.Contains( "りんご 3 コ　最終スコア 1900 てん", log.ToString() );
-		Assert.Contains( "unityroom", log.ToString() );
+		string post = Output( () => Run( "mouse 320 268", "down 0", "frames 2", "up 0", "frames 40" ) );
+		Assert.Contains( "りんご 3 コ　最終スコア 1900 てん", post );
+		Assert.Contains( "unityroom", post );
 		Assert.NotNull( GameObject.Find( "ScoreBoard" ) );
 
 		Run( "mouse 100 900", "down 0", "frames 2", "up 0", "frames 60" );
@@ -60,7 +54,7 @@ public class RabbitTests
 	{
 		Start();
 		Launch( "mouse 320 800", 630 );
-		var gain = GameObject.Find( "UIRoot2D" ).transform.Find( "GainScore" );
+		var gain = Find<Transform>( "UIRoot2D/GainScore" );
 		Assert.Equal( "300", Digits( "UIRoot2D/GainScore" ) );
 		Assert.Equal( 0f, gain.GetComponent<CanvasGroup>().alpha );
 		Launch( "mouse 320 800", 600 );
@@ -84,7 +78,7 @@ public class RabbitTests
 		Assert.Equal( -8, Rabbit.getLife() );
 		Assert.Equal( "500", Digits( "ScoreBoard/HamScore" ) );
 		Assert.Equal( "Number_BigRed5", Sprite( "ScoreBoard/HamScore/NumD2" ) );
-		Assert.True( GameObject.Find( "ScoreBoard" ).transform.Find( "HumMinus" ).gameObject.activeInHierarchy );
+		Assert.True( Find<Transform>( "ScoreBoard/HumMinus" ).gameObject.activeInHierarchy );
 		Assert.Equal( "1100", Digits( "ScoreBoard/TotalScore" ) );
 	}
 }

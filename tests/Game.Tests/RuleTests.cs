@@ -1,7 +1,6 @@
 // The rules the jobs rest on: data tables, input limits, session counters, the UI step timing,
 // shot power, and the curve and colour helpers.
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -34,16 +33,12 @@ public class RuleTests
 		Assert.Equal( "つよさ\n(ショット,ジャンプ)", Messages.GetMessage( 10 ) );
 		Assert.Equal( "ハム", Messages.GetReplacedMessage( 101, "x" ) );
 		var check = typeof( Messages ).GetMethod( "messageCheck", BindingFlags.NonPublic | BindingFlags.Static );
-		var log = new StringWriter();
-		var stdout = Console.Out;
-		Console.SetOut( log );
-		try {
+		string log = Output( () => {
 			Assert.True( (bool)check.Invoke( null, new object[] { 999 } ) );
 			Assert.False( (bool)check.Invoke( null, new object[] { 10 } ) );
-		}
-		finally { Console.SetOut( stdout ); }
-		Assert.Contains( "message id 999 is not found", log.ToString() );
-		Assert.DoesNotContain( "message id 10 ", log.ToString() );
+		} );
+		Assert.Contains( "message id 999 is not found", log );
+		Assert.DoesNotContain( "message id 10 ", log );
 	}
 
 	[Fact]
@@ -81,7 +76,7 @@ public class RuleTests
 	public void ControllerWaitStepsCountFromWhenTheyStartLateInTheGame()
 	{
 		Stage( 2 );
-		var gate = GameObject.Find( "Ground" ).transform.Find( "Gate" ).GetComponent<UIController>();
+		var gate = Find<UIController>( "Ground/Gate" );
 		gate.resetAndPlay();
 		Run( "frames 3" );
 		Assert.Equal( 1, gate.getCurrentTask() );

@@ -1,5 +1,4 @@
 // One test a job of the touch game, each through the host's scenes and play-script input.
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -54,7 +53,7 @@ public class StageTests
 		Run( "frames 400" );
 		int score = Data.getScore();
 		Assert.Equal( "Fruit_Apple", Sprite( "UIRoot2D/Lives/Fruit03" ) );
-		var icon = Find<Image>( "UIRoot2D/Lives" ).transform.Find( "Fruit04" );
+		var icon = Find<Transform>( "UIRoot2D/Lives/Fruit04" );
 		Assert.Equal( Vector3.zero, icon.localScale );
 		Shot( 58 );
 		Run( "frames 150" );
@@ -138,7 +137,7 @@ public class StageTests
 	public void ChangeButtonHidesDuringAShotAndReturnsAfter()
 	{
 		Stage( 1 );
-		var button = GameObject.Find( "UIRoot2D" ).transform.Find( "ButtonChange" );
+		var button = Find<Transform>( "UIRoot2D/ButtonChange" );
 		Shot( 8 );
 		Run( "frames 30" );
 		Assert.Equal( Vector3.zero, button.localScale );
@@ -165,7 +164,7 @@ public class StageTests
 		Stage( 1 );
 		DebugEngine.SetLockConsole();
 		Run( "frames 2" );
-		var console = GameObject.Find( "_DebugEngineController" ).transform.Find( "DebugConsole" ).gameObject;
+		var console = Find<Transform>( "_DebugEngineController/DebugConsole" ).gameObject;
 		Assert.True( console.activeSelf );
 		Run( "key F1", "frames 2" );
 		Assert.False( console.activeSelf );
@@ -176,12 +175,8 @@ public class StageTests
 		Run( "key Alpha4", "frames 2" );
 		Assert.Equal( 1f, Time.timeScale );
 
-		var log = new StringWriter();
-		var stdout = Console.Out;
-		Console.SetOut( log );
-		try { Assert.False( DebugEngine.WARNING( false, "message id 999 is not found." ) ); }
-		finally { Console.SetOut( stdout ); }
-		Assert.Contains( "message id 999 is not found.", log.ToString() );
+		string log = Output( () => Assert.False( DebugEngine.WARNING( false, "message id 999 is not found." ) ) );
+		Assert.Contains( "message id 999 is not found.", log );
 	}
 
 	[Fact]
@@ -203,9 +198,9 @@ public class StageTests
 	{
 		Stage( 1 );
 		Assert.Equal( 2, QualitySettings.GetQualityLevel() );
-		var candy = GameObject.Find( "Ground" ).transform.Find( "Candy" );
+		var candy = Find<Transform>( "Ground/Candy" );
 		Assert.Contains( candy.GetComponent<MeshRenderer>().material.name, new[] { "CandyRed", "CandyGreen", "CandyBlue" } );
-		var apple = GameObject.Find( "Ground" ).transform.Find( "Apple" );
+		var apple = Find<Transform>( "Ground/Apple" );
 		Quaternion turn = apple.rotation;
 		Run( "frames 10" );
 		Assert.NotEqual( turn, apple.rotation );
