@@ -386,6 +386,7 @@ public class Cororin : MonoBehaviour
 			mpUI2D.hideButtonCancel();
 			mpUIChara.setGuageVisible( false );
 			mpUIChara.clearArrows();
+			return;
 		}
 		
 		showWedgeArrows();

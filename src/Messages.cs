@@ -37,11 +37,17 @@ public class Messages {
 
 	// メッセージを取得
 	public static string GetMessage(int id){
+		if ( messageCheck(id) ){
+			return string.Empty;
+		}
 		return mMessages[id];
 	}
 
 	// 置換は配列
 	public static string GetReplacedMessage(int id,params string[] texts){
+		if ( messageCheck(id) ){
+			return string.Empty;
+		}
 		var base_message = mMessages[id];
 
 		for ( int i = 0,i_max = texts.Length; i < i_max; i++ ){

@@ -36,6 +36,7 @@ public class UIFadeNumber : UIMultiNumber7
             startImpl();
         }
         mTransform.position = pos;
+        origin = pos;
         // Stays invisible until the next updateImpl sets alpha from the restarted timer.
         mGroup.alpha = 0f;
         time = 0;

@@ -53,8 +53,12 @@ public class RabbitTests
 	public void GainAndTallyNumbersShowTheirDigits()
 	{
 		Start();
-		Launch( "mouse 320 800", 630 );
+		Launch( "mouse 320 800", 0 );
 		var gain = Find<Transform>( "UIRoot2D/GainScore" );
+		for( int i = 0; i < 300 && Digits( "UIRoot2D/GainScore" ) != "200"; i++ ) Run( "frames 1" );
+		float given = Camera.main.WorldToScreenPoint( Rabbit.transform.position ).y;
+		Assert.InRange( gain.position.y, given - 5, given + 5 );
+		Run( "frames 630" );
 		Assert.Equal( "300", Digits( "UIRoot2D/GainScore" ) );
 		Assert.Equal( 0f, gain.GetComponent<CanvasGroup>().alpha );
 		Launch( "mouse 320 800", 600 );

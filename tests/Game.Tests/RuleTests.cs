@@ -32,13 +32,11 @@ public class RuleTests
 		Stage( 1 );
 		Assert.Equal( "つよさ\n(ショット,ジャンプ)", Messages.GetMessage( 10 ) );
 		Assert.Equal( "ハム", Messages.GetReplacedMessage( 101, "x" ) );
-		var check = typeof( Messages ).GetMethod( "messageCheck", BindingFlags.NonPublic | BindingFlags.Static );
 		string log = Output( () => {
-			Assert.True( (bool)check.Invoke( null, new object[] { 999 } ) );
-			Assert.False( (bool)check.Invoke( null, new object[] { 10 } ) );
+			Assert.Equal( "", Messages.GetMessage( 999 ) );
+			Assert.Equal( "", Messages.GetReplacedMessage( 999, "x" ) );
 		} );
-		Assert.Contains( "message id 999 is not found", log );
-		Assert.DoesNotContain( "message id 10 ", log );
+		Assert.Contains( "[UIMessages] message id 999 is not found.", log );
 	}
 
 	[Fact]
