@@ -192,8 +192,8 @@ public static class Scenes
 		var ground = Ground( Quaternion.Euler( 0, 135, 0 ), 3, 60 );
 		float z = 4;
 		if( stage == 2 ) {
-			// The lever is low, so it takes a rolling character: the rail's arm above takes one in flight.
-			var lever = Box( "ToyLever", ground, new Vector3( 0, 0, 3 ), new Vector3( 1.5f, 1, 1.5f ), new Vector3( 0, 0.5f, 0 ), "ToyLever", true );
+			// The lever is 0.2 high, so only a rolling character (centre 0.5 up) trips it: the rail's arm above takes one in flight.
+			var lever = Box( "ToyLever", ground, new Vector3( 0, 0, 3 ), new Vector3( 1.5f, 0.2f, 1.5f ), new Vector3( 0, 0.1f, 0 ), "ToyLever", true );
 			lever.AddComponent<ToyLever>();
 			var arm = Make( "Lever", lever.transform, Vector3.zero, typeof( TweenRotation ) ).GetComponent<TweenRotation>();
 			arm.Duration = 0.4f;
@@ -364,14 +364,16 @@ public static class Scenes
 		var board = Canvas( "ScoreBoard" ).transform;
 		Img( "Apple", board, -200, 300 );
 		Number( "AppleNum", board, -50, 300 );
-		Number( "AppleScore", board, 200, 300 );
+		Number( "AppleScore", board, 110, 300 );
 		var hamNum = Img( "HamNum", board, -250, 150, 0 );
 		for( int i = 0; i < 5; i++ ) Img( "Ham0" + i, hamNum.transform, i * 50, 0, 48 );
 		Img( "HumMinus", board, 60, 150, 32 );
-		Number( "HamScore", board, 200, 150 );
+		Number( "HamScore", board, 110, 150 );
 		Img( "Star", board, -200, 0 );
-		Number( "StarScore", board, 200, 0 );
-		Number( "TotalScore", board, 200, -150 );
+		Number( "StarScore", board, 110, 0 );
+		Number( "TotalScore", board, 110, -150 );
+		// The scores at 0.6 scale, right of the minus sign: four 91-pixel digits end at x 621.
+		foreach( var score in new[] { "AppleScore", "HamScore", "StarScore", "TotalScore" } ) board.Find( score ).localScale = Vector3.one * 0.6f;
 		var tweet = UI( "TweetButton", board, 0, -300, 240, 100, typeof( Image ), typeof( UnityEngine.UI.Button ) );
 		tweet.GetComponent<Image>().sprite = Sprite.Blank( "TweetButton", 240, 100 );
 		tweet.GetComponent<UnityEngine.UI.Button>().onClick.AddListener( ui.tweetScore );

@@ -136,11 +136,11 @@ namespace UnityEngine
 			set { Vector2 p = value + anchorReference; localPosition = new Vector3( p.x, p.y, localPosition.z ); }
 		}
 
-		/// <summary>Whether a screen point lies inside this rectangle, as placed in the world.</summary>
+		/// <summary>Whether a screen point lies inside this rectangle, as placed and scaled in the world; one scaled to 0 holds none.</summary>
 		internal bool Contains( Vector2 screenPoint )
 		{
 			Vector3 local = InverseTransformPoint( screenPoint );
-			return rect.Contains( local );
+			return lossyScale.x != 0 && lossyScale.y != 0 && rect.Contains( local );
 		}
 	}
 }

@@ -192,7 +192,7 @@ namespace UnityEngine.EventSystems
 		static UI.Button ButtonAt( Vector2 pos )
 		{
 			return Engine.LiveBehaviours().OfType<UI.Button>().LastOrDefault( b => b.enabled && b.interactable
-				&& ( b is ICanvasRaycastFilter f ? f.IsRaycastLocationValid( pos, null ) : ( b.transform as RectTransform )?.Contains( pos ) == true ) );
+				&& ( b.transform as RectTransform )?.Contains( pos ) == true && ( !( b is ICanvasRaycastFilter f ) || f.IsRaycastLocationValid( pos, null ) ) );
 		}
 	}
 }

@@ -141,8 +141,21 @@ public class StageTests
 		Shot( 8 );
 		Run( "frames 30" );
 		Assert.Equal( Vector3.zero, button.localScale );
+		Run( "touch 80 100", "frames 2", "release", "frames 2" );
+		Assert.NotEqual( ECharaState.Freeze, Ham.getCharaState() );
 		Run( "frames 400" );
 		Assert.Equal( Vector3.one, button.localScale );
+	}
+
+	[Fact]
+	public void CancelDuringTheChargeReturnsToIdleAndClearsTheArrows()
+	{
+		Stage( 1 );
+		Run( "touch 320 800", "frames 1", "release", "frames 3" );
+		Assert.Contains( "/UIRootCH/ForecastArrow", Program.Dump() );
+		Run( "touch 80 220", "frames 2", "release", "frames 2" );
+		Assert.Equal( ECharaState.Idle, Ham.getCharaState() );
+		Assert.DoesNotContain( "/UIRootCH/ForecastArrow", Program.Dump() );
 	}
 
 	[Fact]
