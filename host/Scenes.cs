@@ -362,18 +362,18 @@ public static class Scenes
 		Make( "HamBlobShadow", root3d, Vector3.zero, typeof( MeshRenderer ) );
 
 		var board = Canvas( "ScoreBoard" ).transform;
+		// The scores at 0.6 scale, right of the minus sign: four 91-pixel digits end at x 621.
+		void Score( string name, float y ) { Number( name, board, 110, y ).transform.localScale = Vector3.one * 0.6f; }
 		Img( "Apple", board, -200, 300 );
 		Number( "AppleNum", board, -50, 300 );
-		Number( "AppleScore", board, 110, 300 );
+		Score( "AppleScore", 300 );
 		var hamNum = Img( "HamNum", board, -250, 150, 0 );
 		for( int i = 0; i < 5; i++ ) Img( "Ham0" + i, hamNum.transform, i * 50, 0, 48 );
 		Img( "HumMinus", board, 60, 150, 32 );
-		Number( "HamScore", board, 110, 150 );
+		Score( "HamScore", 150 );
 		Img( "Star", board, -200, 0 );
-		Number( "StarScore", board, 110, 0 );
-		Number( "TotalScore", board, 110, -150 );
-		// The scores at 0.6 scale, right of the minus sign: four 91-pixel digits end at x 621.
-		foreach( var score in new[] { "AppleScore", "HamScore", "StarScore", "TotalScore" } ) board.Find( score ).localScale = Vector3.one * 0.6f;
+		Score( "StarScore", 0 );
+		Score( "TotalScore", -150 );
 		var tweet = UI( "TweetButton", board, 0, -300, 240, 100, typeof( Image ), typeof( UnityEngine.UI.Button ) );
 		tweet.GetComponent<Image>().sprite = Sprite.Blank( "TweetButton", 240, 100 );
 		tweet.GetComponent<UnityEngine.UI.Button>().onClick.AddListener( ui.tweetScore );

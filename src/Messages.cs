@@ -45,10 +45,7 @@ public class Messages {
 
 	// 置換は配列
 	public static string GetReplacedMessage(int id,params string[] texts){
-		if ( messageCheck(id) ){
-			return string.Empty;
-		}
-		var base_message = mMessages[id];
+		var base_message = GetMessage(id);
 
 		for ( int i = 0,i_max = texts.Length; i < i_max; i++ ){
 			base_message = base_message.Replace( string.Format("#{0}#",i), texts[i] );
