@@ -470,7 +470,7 @@ public class Cororin : MonoBehaviour
 		if( mRigidbody.velocity.sqrMagnitude > 0 ) {
 			Vector3	vec = mRigidbody.velocity.normalized;
 			vec.y = 0;
-			mShootRotate = Quaternion.LookRotation( mRigidbody.velocity.normalized, Vector3.up );
+			mShootRotate = Quaternion.LookRotation( vec, Vector3.up );
 		}
 
 		fixRigidBody();

@@ -70,7 +70,7 @@ public class CororinCam : MonoBehaviour
 	}
 	
 	public void setOffsetDirect( float offsetx ) {
-		mTargetOffset = mCameraForm.position = new Vector3( offsetx, 0, cCameraDefaultRange );
+		mTargetOffset = mCameraForm.localPosition = new Vector3( offsetx, 0, cCameraDefaultRange );
 	}
 
 	public Vector3	getTargetOffset() {

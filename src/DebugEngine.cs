@@ -87,7 +87,6 @@ public class DebugEngine : MonoBehaviour
 				rect.sizeDelta = new Vector2( Screen.width, Screen.height ); // width and height offset from AnchorMin & AnchorMax
 				
 				UnityEngine.Object.DontDestroyOnLoad( obj );
-				sInstance.StartCoroutine( sInstance.seq_DrawConsole() );
 			}
 			return sInstance;
 		}
@@ -95,7 +94,7 @@ public class DebugEngine : MonoBehaviour
 
 	void Start()
 	{
-		mIsAvailable = false;
+		StartCoroutine( seq_DrawConsole() );
 	}
 
 

@@ -277,9 +277,11 @@ public class Rabbit : MonoBehaviour {
 	// うさぎを止める
 	public void standup() {
 		// Reads velocity before fixRigidBody zeroes it, so the next aim starts facing the
-		// direction of travel; with zero velocity the old heading stays.
+		// level direction of travel; with zero velocity the old heading stays.
 		if(mRigidbody.velocity.sqrMagnitude > 0) {
-			mShootRotate = Quaternion.LookRotation(mRigidbody.velocity.normalized);
+			Vector3 vec = mRigidbody.velocity;
+			vec.y = 0;
+			mShootRotate = Quaternion.LookRotation(vec.normalized);
 		}
 		fixRigidBody();
 		changeState(ECharaState.Idle);

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class UIAnimImageEX : UIImageEX
 {
-    private UIController[] mControllers;
+    private UIController[] mControllers = new UIController[0];
 
     public UIAnimImageEX( Transform _t ) : base( _t )
     {}
@@ -18,7 +18,8 @@ public class UIAnimImageEX : UIImageEX
     {
         base.setup();
 
-        // Controllers are collected only when base.setup has produced a transform.
+        // Controllers are collected only when base.setup has produced a transform; otherwise the
+        // list stays empty.
         if ( getTransform() )
         {
             mControllers = getTransform().GetComponents<UIController>();

@@ -90,7 +90,6 @@ public class UIButtonEX : Button, ICanvasRaycastFilter
         mScreenRatio = Mathf.Max( (float)cScreenWBase / Screen.width, cScreenHBase / (float)Screen.height );
         cCenterOffset /= mScreenRatio;
         cRadius /= mScreenRatio;
-        cRatio /= mScreenRatio;
     }
 
     private void LateUpdate()

@@ -52,6 +52,10 @@ public class UICharaSelect : MonoBehaviour
     /// </summary>
     private float mRatioAccel;
     private List<ECororinID> mCororinList = new List<ECororinID>();
+    /// <summary>
+    /// The party slot of each mCororinList entry.
+    /// </summary>
+    private List<int> mMemberSlots = new List<int>();
 
     /// <summary>
     /// Starts at -1 so the first roll always loads the panels and plays animation 2.
@@ -119,6 +123,7 @@ public class UICharaSelect : MonoBehaviour
         StartCoroutine( playRootAnimation() );
 
         mCororinList.Clear();
+        mMemberSlots.Clear();
         // Reads party slots 0 to 4 and skips empty ones, so the list keeps slot order without
         // gaps.
         for ( int i = 0; i < 5; ++i )
@@ -126,6 +131,7 @@ public class UICharaSelect : MonoBehaviour
             if ( mpSequenceData.getMember( i ) != null )
             {
                 mCororinList.Add( mpSequenceData.getMember( i ).id );
+                mMemberSlots.Add( i );
             }
         }
     }
@@ -182,7 +188,7 @@ public class UICharaSelect : MonoBehaviour
         // to a lower index plays animation 1, otherwise 2.
         if ( select_index != mLastSelected )
         {
-            setCharaData( mpSequenceData.getMember( select_index ) );
+            setCharaData( mpSequenceData.getMember( mMemberSlots[select_index] ) );
 
             // 座標違いのアニメーションを流すことで切り替わっている感を演出
             mRoot.playAnimation( select_index < mLastSelected ? 1 : 2, false );

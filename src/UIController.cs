@@ -238,11 +238,11 @@ public class UIController : MonoBehaviour
 
     /// <summary>
     /// Returns the longest Duration in seconds among tweens whose TaskID equals
-    /// TaskList[taskno].Param, or 0 when taskno is negative or nothing matches.
+    /// TaskList[taskno].Param, or 0 when taskno is outside the list or nothing matches.
     /// </summary>
     private float calcMaximumTime( int taskno )
     {
-        if ( taskno < 0 )
+        if ( taskno < 0 || taskno >= TaskList.Count )
         {
             return 0;
         }

@@ -135,15 +135,15 @@ public class Util {
 		return num+1;
 	}
 	/// <summary>
-	/// A wrapped line is counted whenever the running count passes sentence_max, and the counter
-	/// restarts at zero on a wrap or a newline.
+	/// A wrapped line is counted whenever the running count passes sentence_max; the character that
+	/// wraps starts the new line's count at one, and a newline restarts it at zero.
 	/// </summary>
 	public static int CountLines(string str,int sentence_max){
 		int num = 0;
 		int count = 0;
 		for ( int i = 0, i_max = str.Length; i < i_max; i++ ){
 			if ( ++count > sentence_max ){
-				count = 0;
+				count = 1;
 				num++;
 			} else
 			if ( str[i] == '\n' ){

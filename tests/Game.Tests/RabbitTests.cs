@@ -76,6 +76,7 @@ public class RabbitTests
 		for( int i = 0; i < 11; i++ ) {
 			Launch( "mouse 320 480", 300 );
 			Assert.Equal( new Vector3( 0, 0.5f, 0 ), Rabbit.transform.position );
+			Assert.Equal( 0f, Rabbit.transform.forward.y, 3 );
 		}
 		Launch( "mouse 320 800", 630 );
 		Launch( "mouse 320 800", 600 );

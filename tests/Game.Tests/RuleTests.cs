@@ -27,7 +27,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void MessagesTurnEscapesIntoNewlineAndCommaAndWarnOfUnknownIds()
+	public void MessagesTurnEscapesIntoNewlineAndCommaWarnOfUnknownIdsAndWrapAtTheWidth()
 	{
 		Stage( 1 );
 		Assert.Equal( "つよさ\n(ショット,ジャンプ)", Messages.GetMessage( 10 ) );
@@ -37,6 +37,7 @@ public class RuleTests
 			Assert.Equal( "", Messages.GetReplacedMessage( 999, "x" ) );
 		} );
 		Assert.Contains( "[UIMessages] message id 999 is not found.", log );
+		Assert.Equal( 3, Util.CountLines( "abcdefg", 3 ) );
 	}
 
 	[Fact]
@@ -71,10 +72,15 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void ControllerWaitStepsCountFromWhenTheyStartLateInTheGame()
+	public void ControllerWaitStepsCountFromWhenTheyStartLateInTheGameAndInReverse()
 	{
 		Stage( 2 );
 		var gate = Find<UIController>( "Ground/Gate" );
+		gate.resetAndPlay( true );
+		Run( "frames 3" );
+		Assert.Equal( -1, gate.getCurrentTask() );
+		new UIAnimImageEX( gate.transform, "Missing" ).playAnimation( 0 );
+
 		gate.resetAndPlay();
 		Run( "frames 3" );
 		Assert.Equal( 1, gate.getCurrentTask() );
@@ -87,6 +93,27 @@ public class RuleTests
 		Assert.Equal( 1, gate.getCurrentTask() );
 		Run( "frames 20" );
 		Assert.Equal( 2, gate.getCurrentTask() );
+	}
+
+	[Fact]
+	public void RectButtonHitAreaKeepsItsShapeOnALargerScreen()
+	{
+		Stage( 1 );
+		Screen.width = 1280;
+		Screen.height = 2272;
+		try {
+			var button = new GameObject( "Wide", typeof( RectTransform ), typeof( UIButtonEX ) ).GetComponent<UIButtonEX>();
+			button.cButtonType = EUIButtonType.Rect;
+			button.cRadius = 100;
+			button.cRatio = 0.5f;
+			Run( "frames 1" );
+			Assert.True( button.IsRaycastLocationValid( new Vector2( 90, 40 ), null ) );
+			Assert.False( button.IsRaycastLocationValid( new Vector2( 0, 60 ), null ) );
+		}
+		finally {
+			Screen.width = 640;
+			Screen.height = 1136;
+		}
 	}
 
 	[Fact]

@@ -1,4 +1,6 @@
+#define _DEBUG
 // One test a job of the touch game, each through the host's scenes and play-script input.
+// _DEBUG lets the console's Log calls in this file through, as a debug build's would be.
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -97,6 +99,8 @@ public class StageTests
 		Vector3 offset = Camera.main.transform.localPosition;
 		Run( "touch 560 100", "frames 2", "touch 600 140", "frames 20", "release", "frames 2" );
 		Assert.True( Vector3.Distance( offset, Camera.main.transform.localPosition ) > 0.5f );
+		cam.GetComponent<CororinCam>().setOffsetDirect( 2 );
+		Assert.Equal( new Vector3( 2, 0, CororinCam.cCameraDefaultRange ), Camera.main.transform.localPosition );
 	}
 
 	[Fact]
@@ -179,6 +183,14 @@ public class StageTests
 		Run( "frames 2" );
 		var console = Find<Transform>( "_DebugEngineController/DebugConsole" ).gameObject;
 		Assert.True( console.activeSelf );
+		var text = console.GetComponent<Text>();
+		DebugEngine.Log( "shown" );
+		Run( "frames 1" );
+		Assert.Equal( "shown\n", text.text );
+		DebugEngine.SetLockConsole();
+		DebugEngine.Log( "dropped" );
+		Run( "frames 1" );
+		Assert.Equal( "", text.text );
 		Run( "key F1", "frames 2" );
 		Assert.False( console.activeSelf );
 		Run( "key F1", "frames 2" );
