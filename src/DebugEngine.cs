@@ -144,12 +144,12 @@ public class DebugEngine : MonoBehaviour
 
 			// - count fps
 			 ++mFPSAccumlator;
-			// mFPSNextPeriod moves forward one second at a time, so at a steady 60 frames per
+			// Each period ends one second after the last one closed, so at a steady 60 frames per
 			// second mLastFPS reads 60.
 			if( mFPSNextPeriod < Time.realtimeSinceStartup ) {
 				mLastFPS = mFPSAccumlator;
 				mFPSAccumlator = 0;
-				++mFPSNextPeriod;
+				mFPSNextPeriod = Time.realtimeSinceStartup + 1.0f;
 			}
 		}
 	}

@@ -118,7 +118,7 @@ public class Rabbit : MonoBehaviour {
 			case ECharaState.Aim:
 				updateAim();
 				break;
-			case ECharaState.Charge:	// ない
+			case ECharaState.Charge:	// seq_Shoot の待ち
 				updateReady();
 				break;
 			case ECharaState.Shoot:
@@ -185,6 +185,8 @@ public class Rabbit : MonoBehaviour {
 	}
 
 	public void shoot(float jump, float power) {
+		// Charge holds the ready wait, so no click starts a second launch or cancels this one.
+		changeState(ECharaState.Charge);
 		StartCoroutine(seq_Shoot(jump, power));
 	}
 
@@ -205,7 +207,7 @@ public class Rabbit : MonoBehaviour {
 		mUI.clearWedge();
 		changeState(ECharaState.Shoot);
 	}
-	// 未使用
+	// 発射待ち：入力は受けない
 	public void updateReady() {
 	}
 

@@ -35,6 +35,7 @@ public class ScreenCapturer : MonoBehaviour {
         tex.Apply();
         // pngとして保存する
         var bytes = tex.EncodeToPNG();
+        Destroy(tex);
         int png_num = getFreePNGNum();
         var filename = getPNGName(png_num);
         // A relative name, so the file is written to the process's current working directory.

@@ -163,7 +163,7 @@ public class UICharaSelect : MonoBehaviour
         // Converts the global position into an offset within the window: near the end it is
         // shifted by the window's last start, otherwise only the fraction plus one is kept.
         // Example with max_index 5: 4.6 becomes 2.6, placing slot 3 with entry 5 at x = 104.
-        if ( roll_ratio > (float)( max_index - 1 ) )
+        if ( roll_ratio >= (float)( max_index - 1 ) )
         {
             roll_ratio -= ( max_index - 3 );
         }

@@ -314,6 +314,7 @@ public class Util {
 
 			switch(i){
 				case 0:
+				case 6:
 					color.g=k;color.b=m;
 					break;   
 				case 1:
