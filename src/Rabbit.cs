@@ -281,9 +281,7 @@ public class Rabbit : MonoBehaviour {
 		// Reads velocity before fixRigidBody zeroes it, so the next aim starts facing the
 		// level direction of travel; with zero velocity the old heading stays.
 		if(mRigidbody.velocity.sqrMagnitude > 0) {
-			Vector3 vec = mRigidbody.velocity;
-			vec.y = 0;
-			mShootRotate = Quaternion.LookRotation(vec.normalized);
+			mShootRotate = Quaternion.LookRotation(Util.getFixedY(mRigidbody.velocity, 0).normalized);
 		}
 		fixRigidBody();
 		changeState(ECharaState.Idle);
