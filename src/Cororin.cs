@@ -520,7 +520,7 @@ public class Cororin : MonoBehaviour
 		float	ratio	= power / cForePower;
 		float	speed	= getPower();
 		// Launch pitch converted from degrees to radians.
-		float	lean	= 0.017453292f * cAngleTable[ (int)mData.angle ];
+		float	lean	= Mathf.Deg2Rad * cAngleTable[ (int)mData.angle ];
 		Vector3	direct	= mShootRotate * Vector3.forward;
 		float	remain	= power;
 		float	drop_remain	= 0.0f;
@@ -609,7 +609,7 @@ public class Cororin : MonoBehaviour
 	/// </summary>
 	public void findForecastPosRot( float distance, Vector3 last_pos, ref int last_index, out Vector3 pos, out Quaternion rot ) {
 		float	speed	= getPower();
-		float	lean	= 0.017453292f * cAngleTable[ (int)mData.angle ];
+		float	lean	= Mathf.Deg2Rad * cAngleTable[ (int)mData.angle ];
 		float	remain	= distance;
 		for( int i = 0, max = mShootRay.Count; i < max; i++ ) {
 			if( mShootRay[i].distance > remain ) {
@@ -646,7 +646,7 @@ public class Cororin : MonoBehaviour
 			mpSequenceData.addScore( (int)( ( fruit == EFruitType.Star ? cScoreStar : cScoreFruit ) * ( stamina == 0 ? cHungryRatio : 1.0f ) ) );
 		}
 		else {
-			mpSequenceData.addScore( fruit == EFruitType.Star ? 10000 : 600 );
+			mpSequenceData.addScore( fruit == EFruitType.Star ? cScoreStar * cBonusRatioStar : cScoreFruit * cBonusRatioFruit );
 		}
 	}
 
