@@ -28,11 +28,11 @@ public class SequenceData : MonoBehaviour {
 
 	// 参加しているコロリン
 	CororinData[]     mMembers        = new CororinData[cMaxMembers];
-	CororinData[]     mOwnedCororins  = new CororinData[24];
+	CororinData[]     mOwnedCororins  = new CororinData[CororinManager.cCororinMax];
 
 	// スタミナ
 	int       mStamina = cMaxStamina;
-	EFruitType[]   mStaminaFruits = new EFruitType[5] ;
+	EFruitType[]   mStaminaFruits = new EFruitType[cMaxStamina] ;
 
 	// singleton
 	static SequenceData mInstance = null;
@@ -134,7 +134,7 @@ public class SequenceData : MonoBehaviour {
 	/// UTILITY
 	private List<CororinData> createOwnedList(){
 		var list = new List<CororinData>();
-		for ( int i = 0, i_max = 24; i < i_max; i++ ){
+		for ( int i = 0, i_max = CororinManager.cCororinMax; i < i_max; i++ ){
 			if ( mOwnedCororins[i] != null ){
 				list.Add(mOwnedCororins[i]);
 			}
