@@ -39,7 +39,7 @@ public class CororinManager : MonoBehaviour
 		// The old object is found by name before the new one takes that name; then it hands over
 		// its state and is destroyed.
 		Cororin		prev = Util.GetComponentSafe< Cororin >( "Ham" );
-		GameObject	obj = GameObject.Instantiate( new_obj ) as GameObject;
+		GameObject	obj = GameObject.Instantiate( new_obj );
 		obj.name = "Ham";
 		obj.GetComponent< Cororin >().copyState( prev );
 		prev.destroy();

@@ -224,7 +224,7 @@ public class RabbitUI : MonoBehaviour {
 		yield return new WaitForSeconds(0.2f);
 		// The life bonus is 100 per remaining life, floored at −500: life 2 gives 200, −3 gives
 		// −300, −7 gives −500.
-		int hami_score = Mathf.Max(0 - 500, mpRabbit.getLife() * 100);
+		int hami_score = Mathf.Max(-500, mpRabbit.getLife() * 100);
 		mHamScore.gameObject.SetActive(true);
 		// A negative bonus switches to red digits and shows the minus sign, because setNumber
 		// below receives the absolute value.

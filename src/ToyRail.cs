@@ -82,7 +82,7 @@ public class ToyRail : MonoBehaviour
 	// レール始点までキャンディ移動
 	IEnumerator seq_Move2Arm( bool with_jump )
 	{
-		float duration = (float)( with_jump ? cDuration : 0.1f );
+		float duration = with_jump ? cDuration : 0.1f;
 
 		// Move
 		float basetime = Time.time;

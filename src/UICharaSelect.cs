@@ -163,7 +163,7 @@ public class UICharaSelect : MonoBehaviour
         // Converts the global position into an offset within the window: near the end it is
         // shifted by the window's last start, otherwise only the fraction plus one is kept.
         // Example with max_index 5: 4.6 becomes 2.6, placing slot 3 with entry 5 at x = 104.
-        if ( roll_ratio >= (float)( max_index - 1 ) )
+        if ( roll_ratio >= max_index - 1 )
         {
             roll_ratio -= ( max_index - 3 );
         }
@@ -291,7 +291,7 @@ public class UICharaSelect : MonoBehaviour
         // Whole fives select the colour tier. Example power 7: offset 0 and power % 5 = 2, so
         // gauges 0–1 use PowerColor[1] and 2–4 use PowerColor[0]; power 12 shifts both colours up
         // by one. With the default four colours, powers 0 to 20 stay inside the array.
-        int offset = Mathf.FloorToInt( (float)( power / 5 ) ) - 1;
+        int offset = power / 5 - 1;
         for ( int i = 0; i < 5; ++i )
         {
             bool b = ( i < power );

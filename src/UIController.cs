@@ -179,8 +179,7 @@ public class UIController : MonoBehaviour
                         // WaitUntil looks at the step just before it in the direction of play, the
                         // previous index going forward and the next one going back, and takes the
                         // longest Duration among that step's tweens, counted from now.
-                        int temp_none = mCurrentTask + ( PlayReverse ? 1 : -1 );
-                        mWaitTime = Time.time + calcMaximumTime( temp_none );
+                        mWaitTime = Time.time + calcMaximumTime( mCurrentTask + ( PlayReverse ? 1 : -1 ) );
                     }
                 }
                 else

@@ -51,7 +51,7 @@ public class World : MonoBehaviour {
 		if ( mpAudio == null ){
 			// AudioManager marks itself DontDestroyOnLoad, so this copy persists and later stages
 			// find it by name.
-			var obj = Instantiate(pfAudio) as GameObject;
+			var obj = Instantiate(pfAudio);
 			obj.name = "_Audio";
 			mpAudio = obj.GetComponent<AudioManager>();
 		}
