@@ -103,16 +103,14 @@ public class DebugEngine : MonoBehaviour
 
 	IEnumerator seq_DrawConsole()
 	{
-		const bool h = true;
 		while( true ) {
 			yield return null;
 
 			// console debug commands
 			// - toggle console (F1)
 			if( Input.GetKeyDown( KeyCode.F1 ) ) {
-				// XOR with true flips the current active state, so each F1 press shows or hides
-				// the console.
-				mDebugConsoleText.gameObject.SetActive( mDebugConsoleText.gameObject.activeSelf ^ h );
+				// Each F1 press shows or hides the console.
+				mDebugConsoleText.gameObject.SetActive( !mDebugConsoleText.gameObject.activeSelf );
 			}
 
 			// - slow actions

@@ -67,7 +67,7 @@ public class RabbitUI : MonoBehaviour {
 
 		Transform ham_tr = mUIRoot2D.Find("Hams");
 		mHams = ham_tr.gameObject;
-		for(int i = 0;i < cWedgeMax;i ++) {
+		for(int i = 0;i < cHamMax;i ++) {
 			mHamArray[i] = new UIImageEX(ham_tr, "Ham0" + i);
 		}
 		mHams.SetActive(false);
@@ -206,16 +206,16 @@ public class RabbitUI : MonoBehaviour {
 		yield return new WaitForSeconds(0.2f);
 		mHamNum.SetActive(true);
 		// Applies the same normal/red icon rule as setLife to the board's own icon row.
-		int hami_life = mpRabbit.getLife();
-		if(hami_life >= 0) {
+		int ham_life = mpRabbit.getLife();
+		if(ham_life >= 0) {
 			for(int i = 0;i < cHamMax;i ++) {
-				mHamScoreArray[i].setActive(i < hami_life);
+				mHamScoreArray[i].setActive(i < ham_life);
 				mHamScoreArray[i].setSprite(pfHamSprite);
 			}
 		} else {
-			hami_life *= -1;
+			ham_life *= -1;
 			for(int i = 0;i < cHamMax;i ++) {
-				mHamScoreArray[i].setActive(i < hami_life);
+				mHamScoreArray[i].setActive(i < ham_life);
 				mHamScoreArray[i].setSprite(pfRHamSprite);
 			}
 		}
@@ -224,7 +224,7 @@ public class RabbitUI : MonoBehaviour {
 		yield return new WaitForSeconds(0.2f);
 		// The life bonus is 100 per remaining life, floored at −500: life 2 gives 200, −3 gives
 		// −300, −7 gives −500.
-		int hami_score = Mathf.Max(-500, mpRabbit.getLife() * 100);
+		int ham_score = Mathf.Max(-500, mpRabbit.getLife() * 100);
 		mHamScore.gameObject.SetActive(true);
 		// A negative bonus switches to red digits and shows the minus sign, because setNumber
 		// below receives the absolute value.
@@ -232,7 +232,7 @@ public class RabbitUI : MonoBehaviour {
 			mHamMinus.SetActive(true);
 			mHamScore.setup(mpRabbit.GetComponent<UIResourceManager>(), UINumberType.BigRed, 91.0f);
 		}
-		mHamScore.setNumber(Mathf.Abs(Mathf.Min(9999, hami_score)));
+		mHamScore.setNumber(Mathf.Abs(Mathf.Min(9999, ham_score)));
 		mpRabbit.getWorld().getAudio().playSE(ESeID.Click);
 
 		yield return new WaitForSeconds(0.2f);
@@ -248,7 +248,7 @@ public class RabbitUI : MonoBehaviour {
 		yield return new WaitForSeconds(0.4f);
 		// The total is the sum of the three parts and never goes below zero: stage 0, apple score
 		// 600 and life −3 give −300 + 600 + 1000 = 1300.
-		mTotalScoreNum = Mathf.Max(0, hami_score + mpRabbit.getAppleScore() + (mpRabbit.getWorld().getStageID() + 1) * 1000);
+		mTotalScoreNum = Mathf.Max(0, ham_score + mpRabbit.getAppleScore() + (mpRabbit.getWorld().getStageID() + 1) * 1000);
 		mTotalScore.gameObject.SetActive(true);
 		mTotalScore.setNumber(mTotalScoreNum);
 

@@ -320,11 +320,11 @@ public class UICharaSelect : MonoBehaviour
 
         // Each full 1000 exp lights one of ten pips, so exp 3500 lights three, and 10000 or more
         // lights all ten.
-        int nextRequired = exp / 1000;
+        int lit_pips = exp / 1000;
 
         for ( int i = 0; i < 10; ++i )
         {
-               mEXPs[i].setSprite( ( i < nextRequired) ? EXP_ON : EXP_OFF );
+               mEXPs[i].setSprite( ( i < lit_pips) ? EXP_ON : EXP_OFF );
         }
 
     }
