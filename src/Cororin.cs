@@ -640,7 +640,7 @@ public class Cororin : MonoBehaviour
 		int	stamina = mpSequenceData.getStamina();
 		// Below 5 stamina the fruit is stored and scored at 200, or 1000 for a star, times 0.4
 		// when stamina was 0 (200 × 0.4 = 80). At 5 or more only a flat 600 or 10000 is added.
-		if( stamina < 5 ) {
+		if( stamina < SequenceData.cMaxStamina ) {
 			mpUI2D.addNewFruit( stamina, fruit, mInput.getCentered( RectTransformUtility.WorldToScreenPoint( Camera.main, getPos() ) ) );
 			mpSequenceData.addStamina( fruit );
 			mpSequenceData.addScore( (int)( ( fruit == EFruitType.Star ? cScoreStar : cScoreFruit ) * ( stamina == 0 ? cHungryRatio : 1.0f ) ) );

@@ -126,7 +126,7 @@ public class UICharaSelect : MonoBehaviour
         mMemberSlots.Clear();
         // Reads party slots 0 to 4 and skips empty ones, so the list keeps slot order without
         // gaps.
-        for ( int i = 0; i < 5; ++i )
+        for ( int i = 0; i < SequenceData.cMaxMembers; ++i )
         {
             if ( mpSequenceData.getMember( i ) != null )
             {

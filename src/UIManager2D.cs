@@ -26,12 +26,12 @@ public class UIManager2D : MonoBehaviour {
     public Sprite[] cFruitsSprite = new Sprite[5];
 
     // 体力ゲージ
-    [HideInInspector] private UIAnimImageEX[] mFruits = new UIAnimImageEX[5];
+    [HideInInspector] private UIAnimImageEX[] mFruits = new UIAnimImageEX[SequenceData.cMaxStamina];
     /// <summary>
     /// Home anchored positions of the fruits; new fruits fly back to these and adjustFruit snaps to
     /// them.
     /// </summary>
-    [HideInInspector] private Vector3[] mFruitOrigin = new Vector3[5];
+    [HideInInspector] private Vector3[] mFruitOrigin = new Vector3[SequenceData.cMaxStamina];
 
     // ボタン
     [HideInInspector] private UIButtonEX mButtonChange;
@@ -94,7 +94,7 @@ public class UIManager2D : MonoBehaviour {
         mLives = new UIImageEX(mUIRoot2D, "Lives");
         // Icons are looked up as "Fruit00" to "Fruit04" under "Lives". UICharaSelect must sit on
         // this same GameObject, since it is fetched with GetComponent and used at once.
-        for(int i = 0; i < 5; i++) {
+        for(int i = 0; i < SequenceData.cMaxStamina; i++) {
             mFruits[i] = new UIAnimImageEX(mLives.getTransform(), "Fruit0" + i);
         }
 
@@ -113,7 +113,7 @@ public class UIManager2D : MonoBehaviour {
 
         SequenceData data = SequenceData.GetInstance();
 
-        for (int i = 0; i < 5; i++) {
+        for (int i = 0; i < SequenceData.cMaxStamina; i++) {
             // Must run before adjustFruit, which moves every fruit to mFruitOrigin; called
             // earlier, the origins would still be zero vectors.
             mFruitOrigin[i] = mFruits[i].getPos();
@@ -306,7 +306,7 @@ public class UIManager2D : MonoBehaviour {
     /// five; 5 or more shows all.
     /// </summary>
     public void adjustFruit(int stamina) {
-        for (int i = 0; i < 5; i++) {
+        for (int i = 0; i < SequenceData.cMaxStamina; i++) {
             mFruits[i].setPos(mFruitOrigin[i]);
             if (i < stamina) {
                 mFruits[i].setActive(true);
@@ -326,7 +326,7 @@ public class UIManager2D : MonoBehaviour {
     /// others index cFruitsSprite by enum value.
     /// </summary>
     public void adjustFruit(int stamina, EFruitType[] fruits) {
-        for (int i = 0; i < 5; i++) {
+        for (int i = 0; i < SequenceData.cMaxStamina; i++) {
             if (fruits[i] == EFruitType.Invalid) { continue; }
             mFruits[i].setSprite(cFruitsSprite[(int)fruits[i]]);
             mFruits[i].snap();
