@@ -50,9 +50,9 @@ public class CororinManager : MonoBehaviour
 		return	mCororinData[ id ];
 	}
 
-	public static string		GetCharaName( ECororinID name ) {
+	public static string		GetCharaName( ECororinID id ) {
 		// Message ids are the character id offset by 100.
-		return	Messages.GetMessage( (int)name + 100 );
+		return	Messages.GetMessage( (int)id + 100 );
 	}
 
 	public static ESkillType	GetSkillType( ESkillID skill ) {

@@ -39,13 +39,13 @@ public class ToyLever : MonoBehaviour
 		mLeverMotion = transform.Find( "Lever" ).GetComponent<UITween>();
 	}
 
-	public bool startBind( Cororin Cororin )
+	public bool startBind( Cororin cororin )
 	{
 		if( !mIsAvailable ) {
 			return false;
 		}
 
-		mCororin = Cororin;
+		mCororin = cororin;
 		mIsAvailable = false;
 		StartCoroutine( seq_ActiveLever() );
 		return true;

@@ -61,13 +61,13 @@ public class ToyRail : MonoBehaviour
 		}
 	}
 
-	public bool startBind( Cororin /*inout*/ Cororin, bool is_arm )
+	public bool startBind( Cororin /*inout*/ cororin, bool is_arm )
 	{
 		if( !mRailPair || !isBegin() ) {	// ペアがない、または始点でない場合は不可
 			return false;
 		}
 
-		mTarget = Cororin;
+		mTarget = cororin;
 		// A candy that is not yet on the arm jumps there; one already on it only slides onto the
 		// rail line.
 		StartCoroutine( seq_Move2Arm( !is_arm ) );
